@@ -316,7 +316,7 @@ namespace ZENBELIO.PROFINET.GSDML
               
                 double minimum = this[0].Minimum;
                 double maximum = this[0].Maximum;
-                double breakPoint = maximum+1;
+                double breakPoint = maximum;
 
                 // collapse intersecting value descriptions into a single range.
                 for (int ii = 1; ii < Count; ii++)
@@ -326,7 +326,7 @@ namespace ZENBELIO.PROFINET.GSDML
                         if (this[ii].Maximum > maximum)
                         {
                             maximum = this[ii].Maximum;
-                            breakPoint = maximum+1;
+                            breakPoint = maximum;
                         }
                         
                         continue;
@@ -336,7 +336,7 @@ namespace ZENBELIO.PROFINET.GSDML
                     valueList.Add(new FloatingPointRange(minimum, maximum));
                     minimum = this[ii].Minimum;
                     maximum = this[ii].Maximum;
-                    breakPoint = maximum+1;
+                    breakPoint = maximum;
                 }
 
                 // add final range.

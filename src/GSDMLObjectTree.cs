@@ -5,7 +5,6 @@ using System.Xml.Schema;
 using System.IO;
 
 using ZENBELIO.PROFINET.GSDML.V2_2;
-using ZENBELIO.Collections;
 
 namespace ZENBELIO.PROFINET.GSDML
 {

@@ -306,7 +306,7 @@ namespace ZENBELIO.PROFINET.GSDML
       /// <returns></returns>
       private static string BuildMessage(GSDMLHelpers.UnsupportedGSDMLVersionException e)
       {
-         return string.Format(Resources.ErrorMessages.UnsupportedFileVersion, e.Filename, e.Version);
+         return string.Format(Resources.ErrorMessages.UnsupportedFileVersion, e.Version, e.Filename);
       }
    }
 
@@ -472,7 +472,7 @@ namespace ZENBELIO.PROFINET.GSDML
       protected static string BuildMessage(int slot, XPathNavigator item, XPathNavigator existingSlotContent)
       {
          return string.Format(Resources.ErrorMessages.SlotAlreadyFilled,
-                              GetSlotContent(item), slot, 
+                              slot, GetSlotContent(item), 
                               GetSlotContent(existingSlotContent),
                               GSDMLXPathValidationException.GetLocation(existingSlotContent));
       }
@@ -525,7 +525,7 @@ namespace ZENBELIO.PROFINET.GSDML
       protected static string BuildMessage(int slot, XPathNavigator item, XPathNavigator existingSlotContent)
       {
          return string.Format(Resources.ErrorMessages.SubslotAlreadyFilled,
-                              GetSlotContent(item), slot, 
+                              slot, GetSlotContent(item), 
                               GetSlotContent(existingSlotContent),
                               GSDMLValidationException.GetLocation(existingSlotContent));
       }
@@ -738,7 +738,7 @@ namespace ZENBELIO.PROFINET.GSDML
       private static string BuildMessage(XPathNavigator node, decimal min, decimal max, decimal value)
       {
          return string.Format(Resources.ErrorMessages.OutOfRange, 
-               node.Name, value, min, max);
+               value, min, max, node.Name);
       }
 
       /// <summary>
@@ -752,7 +752,7 @@ namespace ZENBELIO.PROFINET.GSDML
       private static string BuildMessage(XPathNavigator node, decimal min, decimal max, string value)
       {
          return string.Format(Resources.ErrorMessages.OutOfRange,
-               node.Name, value, min, max);
+               value, min, max, node.Name);
       }
 
       private decimal minimum;

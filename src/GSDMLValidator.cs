@@ -17,7 +17,6 @@ using System.Xml.XPath;
 using System.IO;
 using ZENBELIO.PROFINET.GSDML.Schema;
 using ZENBELIO.PROFINET.GSDML.V2_2;
-using ZENBELIO.PROFINET.GSDML.LocaleFile;
 using ZENBELIO.PROFINET.GSDML.Resources;
 
 namespace ZENBELIO.PROFINET.GSDML
@@ -1367,7 +1366,7 @@ namespace ZENBELIO.PROFINET.GSDML
                     }
                     else
                     {
-                        return DataItem.ByteLength * 8;
+                        return (UInt32)(DataItem.ByteLength * 8);
                     }
 
                 }

@@ -3,6 +3,22 @@ using System.Xml.XPath;
 
 namespace ZENBELIO.PROFINET.GSDML
 {
+	/// <summary>
+	/// The GSDML namespace prefix and the namespace manager that resolves it.
+	/// </summary>
+	public interface IGEFGSDMLNamespace
+	{
+		/// <summary>
+		/// Gets the namespace prefix, followed by a colon, for XPath expressions.
+		/// </summary>
+		string GSDMLNS { get; }
+
+		/// <summary>
+		/// Gets the namespace manager that resolves the prefix.
+		/// </summary>
+		XmlNamespaceManager Manager { get; }
+	}
+
 	public class GSDMLXPathDocument : IGEFGSDMLNamespace
 	{
 		private readonly string gsdmlNS = "gdsml";

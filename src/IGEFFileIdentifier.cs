@@ -9,6 +9,34 @@ using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 
 /// <summary>
+/// Identifies a file by its name, size and checksum.
+/// </summary>
+[ComVisible(true)]
+public interface IGEFFileIdentifier
+{
+	/// <summary>
+	/// Gets a value indicating whether the passed object identifies the same file.
+	/// </summary>
+	/// <param name="obj">The object to compare with.</param>
+	/// <returns><c>true</c> if both identify the same file; otherwise <c>false</c>.</returns>
+	bool AreEqual(object obj);
+}
+
+/// <summary>
+/// Creates file identifiers from XML.
+/// </summary>
+[ComVisible(true)]
+public interface IGEFFileIdentifierFactory
+{
+	/// <summary>
+	/// Creates a file identifier from XML.
+	/// </summary>
+	/// <param name="xml">Xml to create the identifier from.</param>
+	/// <returns>The file identifier.</returns>
+	IGEFFileIdentifier CreateFileIdentifier(string xml);
+}
+
+/// <summary>
 /// A factory for creating FileIdentifiers.
 /// </summary>
 [ClassInterface(ClassInterfaceType.None)]

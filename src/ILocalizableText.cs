@@ -7,6 +7,28 @@ using System.Xml.Schema;
 using System.Runtime.InteropServices;
 
 /// <summary>
+/// A text that is localized from a GSDML file.
+/// </summary>
+[ComVisible(true)]
+public interface IGEFLocalizedText
+{
+}
+
+/// <summary>
+/// Creates localized texts from XML.
+/// </summary>
+[ComVisible(true)]
+public interface IGEFLocalizedTextFactory
+{
+	/// <summary>
+	/// Creates the localized text from XML.
+	/// </summary>
+	/// <param name="xml">XML data that represents the text.</param>
+	/// <returns>The localized text.</returns>
+	IGEFLocalizedText CreateLocalizableText(string xml);
+}
+
+/// <summary>
 /// A factory for creating LocalizableTexts.
 /// </summary>
 [ClassInterface(ClassInterfaceType.None)]

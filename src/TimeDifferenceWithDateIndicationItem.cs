@@ -16,6 +16,10 @@ namespace ZENBELIO.PROFINET.GSDML
       public TimeDifferenceWithDateIndicationItem(GSDMLObjectTree objectTree, V2_2.ParameterRecordDataTRef valueItemRef)
          : base (objectTree, valueItemRef)
       {
+         this.DefaultValue = InternalParseValue(valueItemRef.DefaultValue);
+         this.InitialValue = this.DefaultValue;
+         this.SavedValue = this.DefaultValue;
+         this.Value = this.DefaultValue;
       }
 
       /// <summary>
@@ -27,6 +31,10 @@ namespace ZENBELIO.PROFINET.GSDML
       public TimeDifferenceWithDateIndicationItem(GSDMLObjectTree objectTree, V2_2.ParameterRecordDataTRef valueItemRef, byte[] rdoData)
          : base(objectTree, valueItemRef)
       {
+         this.DefaultValue = InternalParseValue(valueItemRef.DefaultValue);
+         this.InitialValue = this.InternalDecodeValue(rdoData);
+         this.SavedValue = this.InitialValue;
+         this.Value = this.InitialValue;
       }
 
       /// <summary>

@@ -241,4 +241,30 @@ public class ObjectHierarchyFeatureT : FeatureT
 	}
 }
 
+/// <summary>
+/// The kind of a reference.
+/// </summary>
+[Serializable]
+[GeneratedCode("xsd", "2.0.50727.42")]
+[XmlType(Namespace = "http://www.profibus.com/Common/2003/11/Primitives")]
+public enum ReferenceTypeEnumT
+{
+	/// <summary>
+	/// A plain reference.
+	/// </summary>
+	Ref,
+}
+
+/// <summary>
+/// A feature that places an object in the global hierarchy.
+/// </summary>
+[Serializable]
+[GeneratedCode("xsd", "2.0.50727.42")]
+[DebuggerStepThrough]
+[DesignerCategory("code")]
+[XmlType(Namespace = "http://www.profibus.com/Common/2003/11/Primitives")]
+public class GlobalHierarchyFeatureT : FeatureT
+{
+}
+
 }
