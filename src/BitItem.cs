@@ -117,7 +117,7 @@ namespace ZENBELIO.PROFINET.GSDML
 
         protected override string InternalValueAsString(decimal value)
         {
-            if (Value != 1)
+            if (value != 1)
                 return "0";
 
             return "1";

@@ -55,7 +55,7 @@ namespace ZENBELIO.PROFINET.GSDML
             data[ByteOffset + 3] = (byte)Value.Hour;
 
             //Encode the days of the date
-            byte days = (byte)((byte)Value.DayOfWeek + 1);
+            byte days = (byte)(Value.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)Value.DayOfWeek); //Monday is 1, Sunday 7
             days = (byte)(days << 5); //move the day of week into the upper three bits
             days = (byte)(days | (byte)Value.Day); //day of month in the lower five bits
             data[ByteOffset + 4] = days;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using ZENBELIO.PROFINET.GSDML.Resources;
 
@@ -37,7 +38,7 @@ namespace ZENBELIO.PROFINET.GSDML
 
                     foreach (V2_2.ValueAssignmentsTAssign assign in extValueItem.Assignments)
                     {
-                        valueItemAllowedValueList.Add(Double.Parse(assign.Content));
+                        valueItemAllowedValueList.Add(Double.Parse(assign.Content, CultureInfo.InvariantCulture));
                     }
                     valueItemAllowedValueList.EndUpdate();
                 }
@@ -71,7 +72,7 @@ namespace ZENBELIO.PROFINET.GSDML
         public override bool IsValidValue(string value)
         {
             double tmp;
-            return (double.TryParse(value, out tmp) && IsValidValue(tmp));
+            return (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmp) && IsValidValue(tmp));
         }
 
         protected virtual bool IsValidValue(double value)
@@ -247,12 +248,12 @@ namespace ZENBELIO.PROFINET.GSDML
         }
         protected override double InternalParseValue(string value)
         {
-            return Single.Parse(value);
+            return Single.Parse(value, CultureInfo.InvariantCulture);
         }
         
         protected override string InternalValueAsString(double value)
         {
-            return ((float)value).ToString("R");
+            return ((float)value).ToString("R", CultureInfo.InvariantCulture);
         }
 
         protected override double CastToActualType(double value)
@@ -326,12 +327,12 @@ namespace ZENBELIO.PROFINET.GSDML
 
         protected override double InternalParseValue(string value)
         {
-            return Double.Parse(value);
+            return Double.Parse(value, CultureInfo.InvariantCulture);
         }
 
         protected override string InternalValueAsString(double value)
         {
-            return ((double)value).ToString("R");
+            return ((double)value).ToString("R", CultureInfo.InvariantCulture);
         }
 
         protected override double CastToActualType(double value)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using ZENBELIO.PROFINET.GSDML.Resources;
 
@@ -60,13 +61,13 @@ namespace ZENBELIO.PROFINET.GSDML
             {
                 if (limits.Length == 1)
                 {
-                    this.minimum = Double.Parse(limits[0]);
-                    this.maximum = Double.Parse(limits[0]);
+                    this.minimum = Double.Parse(limits[0], CultureInfo.InvariantCulture);
+                    this.maximum = Double.Parse(limits[0], CultureInfo.InvariantCulture);
                 }
                 else if (limits.Length == 2)
                 {
-                    this.minimum = Double.Parse(limits[0]);
-                    this.maximum = Double.Parse(limits[1]);
+                    this.minimum = Double.Parse(limits[0], CultureInfo.InvariantCulture);
+                    this.maximum = Double.Parse(limits[1], CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -164,10 +165,10 @@ namespace ZENBELIO.PROFINET.GSDML
         {
             if (this.Minimum == this.Maximum)
             {
-                return string.Format("{0}", this.Minimum);
+                return string.Format(CultureInfo.InvariantCulture, "{0}", this.Minimum);
             }
 
-            return string.Format("{0}..{1}", this.Minimum, this.Maximum);
+            return string.Format(CultureInfo.InvariantCulture, "{0}..{1}", this.Minimum, this.Maximum);
         }
         /// <summary>
         /// Serves as a hash function for a particular type. 

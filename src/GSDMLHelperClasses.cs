@@ -252,7 +252,7 @@ public class GSDMLHelpers
 		StringBuilder sb = new StringBuilder("-Text-");
 		sb.Append(cultureIdentifier);
 		sb.Append(".xml");
-		Regex r = new Regex(".xml$");
+		Regex r = new Regex(".xml$", RegexOptions.IgnoreCase);
 		return r.Replace(gsdmlFilename, sb.ToString());
 	}
 

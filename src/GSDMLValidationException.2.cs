@@ -40,7 +40,7 @@ namespace ZENBELIO.PROFINET.GSDML
 		public string defaultValue;
 
 		public InvalidDefaultValueException(XPathNavigator node, string defaultValue, Exception innerException) :
-				base(node, BuildMessage(defaultValue))
+				base(node, BuildMessage(defaultValue), innerException)
 		{
 			this.defaultValue = defaultValue;
 		}

@@ -196,6 +196,11 @@ namespace ZENBELIO.PROFINET.GSDML
                }
             }
          }
+         else
+         {
+            // Exceptions without line information come first.
+            toReturn = this.hasLineInfo.CompareTo(other.hasLineInfo);
+         }
 
          return toReturn;
       }

@@ -188,8 +188,10 @@ public class FileIdentifier :
 
 	private static byte[] GenerateFileChecksum(Stream stream)
 	{
-		SHA1 sha = new SHA1CryptoServiceProvider();
-		return sha.ComputeHash(stream);
+		using (SHA1 sha = new SHA1CryptoServiceProvider())
+		{
+			return sha.ComputeHash(stream);
+		}
 	}
 
 	/// <summary>
@@ -216,6 +218,7 @@ public class FileIdentifier :
 		reader.ReadEndElement();
 		reader.ReadStartElement("Checksum");
 		this.checksum = (byte[])reader.ReadContentAs(typeof(byte[]), null);
+		reader.ReadEndElement();
 		reader.ReadEndElement();
 	}
 

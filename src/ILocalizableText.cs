@@ -182,6 +182,7 @@ public class LocalizableText : IGEFLocalizedText, IXmlSerializable
 		this._cachedCulture = reader.ReadElementString("CachedCulture");
 		XmlSerializer fileIDSerializer = new XmlSerializer(typeof(FileIdentifier));
 		this._file = (FileIdentifier)fileIDSerializer.Deserialize(reader);
+		reader.ReadEndElement();
 	}
 
 	/// <summary>

@@ -63,7 +63,7 @@ namespace ZENBELIO.PROFINET.GSDML
             set
             {
                 if (value.Length != ByteLength)
-                    throw new ArgumentException(String.Format(ErrorMessages.InvalidByteLength, this.ByteLength), "value");
+                    throw new ArgumentException(String.Format(ErrorMessages.InvalidByteLength, this.DataType, value.Length), "value");
                 this.octetStringValue = value;
                 OnValueChanged(this, null);
             }

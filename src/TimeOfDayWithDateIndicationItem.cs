@@ -19,7 +19,7 @@ namespace ZENBELIO.PROFINET.GSDML
         public TimeOfDayWithDateIndicationItem(GSDMLObjectTree objectTree, V2_2.ParameterRecordDataTRef valueItemRef, byte[] rdoData) :
             base(objectTree, valueItemRef)
         {
-            DefaultValue = DateTime.Parse(valueItemRef.DefaultValue);
+            DefaultValue = InternalParseValue(valueItemRef.DefaultValue);
             InitialValue = InternalDecodeValue(rdoData);
             SavedValue = InitialValue;
             Value = InitialValue;

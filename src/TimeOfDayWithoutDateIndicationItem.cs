@@ -18,7 +18,7 @@ namespace ZENBELIO.PROFINET.GSDML
         public TimeOfDayWithoutDateIndicationItem(GSDMLObjectTree objectTree, V2_2.ParameterRecordDataTRef valueItemRef, byte[] rdoData) :
             base(objectTree, valueItemRef)
         {
-            DefaultValue = (RebaseTime(DateTime.Parse(valueItemRef.DefaultValue)).ToUniversalTime());
+            DefaultValue = (RebaseTime(InternalParseValue(valueItemRef.DefaultValue)).ToUniversalTime());
             InitialValue = InternalDecodeValue(rdoData);
             SavedValue = InitialValue;
             Value = InitialValue;

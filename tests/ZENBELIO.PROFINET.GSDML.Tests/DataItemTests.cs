@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using ZENBELIO.PROFINET.GSDML;
@@ -72,6 +73,8 @@ namespace ZENBELIO.PROFINET.GSDML.Tests
 			}
 
 			Assert.Equal(1 | 2 << 1, bytes[0]);
+			// 1999-01-02 was a Saturday: day 6 of a week that starts with Monday as 1.
+			Assert.Equal(6, bytes[43 + 4] >> 5);
 			Assert.Equal(new byte[] { 0xAA, 0x55 }, bytes.Skip(96));
 			foreach (ParameterRecordDataTRef valueRef in record.Ref)
 			{
@@ -112,6 +115,26 @@ namespace ZENBELIO.PROFINET.GSDML.Tests
 		}
 
 		[Fact]
+		public void FileValuesAreReadAlikeInEveryCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				GSDMLObjectTree tree = Sample.LoadTree(Sample.With("AllowedValues=\"0..10\"", "AllowedValues=\"0.5..2.5\" ValueItemTarget=\"VI1\"")
+					.Replace("Content=\"2\"", "Content=\"1.5\""));
+				NumericItem item = (NumericItem)DataItem.Create(tree, Sample.Ref(tree, DataTypeEnumT.Float32));
+
+				Assert.Equal("1 1.5", item.AllowedValues);
+				Assert.Equal("1.5", item.ValueAsString);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void DateOutsideItsYearsIsRefused()
 		{
 			GSDMLObjectTree tree = Sample.LoadTree();
@@ -144,7 +167,7 @@ namespace ZENBELIO.PROFINET.GSDML.Tests
 			DataItem text = DataItem.Create(tree, Sample.Ref(tree, DataTypeEnumT.VisibleString));
 
 			ArgumentException error = Assert.Throws<ArgumentException>(() => octets.ValueAsString = "0x01,0x02,0x03");
-			Assert.StartsWith("The value must have a ByteLength of 2.", error.Message);
+			Assert.StartsWith("OctetString \"3\" is an invalid ByteLength.", error.Message);
 			error = Assert.Throws<ArgumentException>(() => text.ValueAsString = "Zenbelio!");
 			Assert.StartsWith("\"Zenbelio!\" is an invalid string length for this string data type.", error.Message);
 			Assert.Equal("Zenbelio", text.ValueAsString);

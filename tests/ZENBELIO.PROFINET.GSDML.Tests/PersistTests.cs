@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using System.Xml.Serialization;
 using Xunit;
 using ZENBELIO.PROFINET.GSDML;
 
@@ -35,6 +36,13 @@ namespace ZENBELIO.PROFINET.GSDML.Tests
 			Assert.Equal("de", copy.Culture);
 			Assert.NotEqual(tree.GetLocalizedText("T_SM1_Name"), copy);
 			Assert.Equal(text, ((IGEFLocalizedTextFactory)new LocalizableTextFactory()).CreateLocalizableText(text.SaveToXml()));
+
+			// Each text, and the file identifier in it, reads only its own elements.
+			LocalizableText[] texts = { text, tree.GetLocalizedText("T_SM1_Name") };
+			XmlSerializer serializer = new XmlSerializer(typeof(LocalizableText[]));
+			StringWriter writer = new StringWriter();
+			serializer.Serialize(writer, texts);
+			Assert.Equal(texts, (LocalizableText[])serializer.Deserialize(new StringReader(writer.ToString())));
 		}
 	}
 }

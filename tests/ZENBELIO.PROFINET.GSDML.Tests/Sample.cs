@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 using ZENBELIO.PROFINET.GSDML;
 using ZENBELIO.PROFINET.GSDML.V2_2;
@@ -32,11 +33,13 @@ namespace ZENBELIO.PROFINET.GSDML.Tests
 
 		public static GSDMLObjectTree LoadTree()
 		{
+			return LoadTree(Text);
+		}
+
+		public static GSDMLObjectTree LoadTree(string text)
+		{
 			GSDMLObjectTree tree = new GSDMLObjectTree();
-			using (FileStream stream = File.OpenRead(Path.Combine(AppContext.BaseDirectory, Name)))
-			{
-				tree.Load(new FileIdentifier(Name, stream), Text);
-			}
+			tree.Load(new FileIdentifier(Name, new MemoryStream(Encoding.UTF8.GetBytes(text))), text);
 			return tree;
 		}
 
