@@ -12,14 +12,7 @@ namespace ZENBELIO.Utilities
 		/// </summary>
 		public static bool ArraysEqual(byte[] a, byte[] b)
 		{
-			if (a.Length != b.Length)
-				return false;
-			for (int i = 0; i < a.Length; i++)
-			{
-				if (a[i] != b[i])
-					return false;
-			}
-			return true;
+			return System.Linq.Enumerable.SequenceEqual(a, b);
 		}
 	}
 }
