@@ -36,8 +36,8 @@ namespace ZENBELIO.PROFINET.GSDML
 
 		public override ushort ByteLength { get { return 2; } }
 
-		public override decimal DataTypeMinimum { get { return -32768; } }
-		public override decimal DataTypeMaximum { get { return 32767; } }
+		public override decimal DataTypeMinimum { get { return Int16.MinValue; } }
+		public override decimal DataTypeMaximum { get { return Int16.MaxValue; } }
 
 		#endregion Int16Item Properties
 

@@ -36,8 +36,8 @@ namespace ZENBELIO.PROFINET.GSDML
 
 		public override ushort ByteLength { get { return 1; } }
 
-		public override decimal DataTypeMinimum { get { return -128; } }
-		public override decimal DataTypeMaximum { get { return 127; } }
+		public override decimal DataTypeMinimum { get { return SByte.MinValue; } }
+		public override decimal DataTypeMaximum { get { return SByte.MaxValue; } }
 
 		#endregion Int8Item Properties
 

@@ -36,8 +36,8 @@ namespace ZENBELIO.PROFINET.GSDML
 
 		public override ushort ByteLength { get { return 2; } }
 
-		public override decimal DataTypeMinimum { get { return 0; } }
-		public override decimal DataTypeMaximum { get { return 65535; } }
+		public override decimal DataTypeMinimum { get { return UInt16.MinValue; } }
+		public override decimal DataTypeMaximum { get { return UInt16.MaxValue; } }
 		
 		#endregion UInt16Item Properties
 

@@ -37,8 +37,8 @@ namespace ZENBELIO.PROFINET.GSDML
 
 		public override ushort ByteLength { get { return 1; } }
 
-		public override decimal DataTypeMinimum { get { return 0; } }
-		public override decimal DataTypeMaximum { get { return 255; } }
+		public override decimal DataTypeMinimum { get { return Byte.MinValue; } }
+		public override decimal DataTypeMaximum { get { return Byte.MaxValue; } }
 
 		#endregion UInt8Item Properties
 
