@@ -154,7 +154,7 @@ namespace ZENBELIO.PROFINET.GSDML
 			int value = System.BitConverter.ToInt32(bitArray, 0);
 			value >>= bitOffset;
 
-			return (decimal)value;
+			return value;
 		}
 
 		#endregion Value

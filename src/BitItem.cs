@@ -45,8 +45,8 @@ namespace ZENBELIO.PROFINET.GSDML
 
         public bool ValueAsBool
         {
-            get { return (Value == 0 ? false : true); }
-            set { Value = (value ? (decimal)1 : (decimal)0); }
+            get { return Value != 0; }
+            set { Value = value ? 1 : 0; }
         }
 
         public override byte BitLength { get { return 1; } }
@@ -99,9 +99,9 @@ namespace ZENBELIO.PROFINET.GSDML
             mask <<= BitOffset;
 
             if ((data[ByteOffset] & mask) == mask)
-                return (decimal)1;
+                return 1;
 
-            return (decimal)0;
+            return 0;
         }
 
         protected override decimal InternalParseValue(string value)

@@ -310,7 +310,7 @@ namespace ZENBELIO.PROFINET.GSDML
 
         public override void EncodeValue(byte[] data)
         {
-            byte[] bytes = BitConverter.GetBytes((double)Value);
+            byte[] bytes = BitConverter.GetBytes(Value);
             DataItemHelpers.CopyBytesToBE(data, ByteOffset, bytes, BitConverter.IsLittleEndian);
         }
 
@@ -332,7 +332,7 @@ namespace ZENBELIO.PROFINET.GSDML
 
         protected override string InternalValueAsString(double value)
         {
-            return ((double)value).ToString("R", CultureInfo.InvariantCulture);
+            return value.ToString("R", CultureInfo.InvariantCulture);
         }
 
         protected override double CastToActualType(double value)

@@ -416,7 +416,7 @@ namespace ZENBELIO.PROFINET.GSDML
                         // example, 1,2,4 fails at 4 (temp is 2) as NotContinuous; 2,3 fails at 2
                         // (temp is 0) as NotOneBased; 1,1,2 fails at the second 1 (temp is 1) as
                         // Duplicates. Zeros are skipped but still become temp, so 0,0,1,2 passes.
-                        if ((i -1)!= (int)temp)
+                        if ((i -1)!= temp)
                         {
                             InvalidTransferSequenceException.ErrorType type;
                             if (temp == 0)
@@ -438,7 +438,7 @@ namespace ZENBELIO.PROFINET.GSDML
                             break;
                         }
                     }
-                    temp = (int)i;
+                    temp = i;
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace ZENBELIO.PROFINET.GSDML
 		{
 			byte[] temp = DataItemHelpers.CopyBytesFromBE(data, ByteOffset, ByteLength, System.BitConverter.IsLittleEndian);
 
-			return (decimal)System.BitConverter.ToInt16(temp, 0);
+			return System.BitConverter.ToInt16(temp, 0);
 		}
 
 		#endregion Value

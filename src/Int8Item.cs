@@ -61,7 +61,7 @@ namespace ZENBELIO.PROFINET.GSDML
 		{
             byte[] temp = DataItemHelpers.CopyBytesFromBE(data, ByteOffset, ByteLength, BitConverter.IsLittleEndian);
                 
-			return (decimal)(sbyte)temp[0];
+			return (sbyte)temp[0];
 		}
 
 		#endregion Value

@@ -13,7 +13,7 @@ namespace ZENBELIO.PROFINET.GSDML
         private static readonly DateTime TimeBase2 = DateTime.SpecifyKind(new DateTime( 2036, 7, 2, 6, 28, 16), DateTimeKind.Utc);
 
         private static readonly DateTime TimeBaseSwitch = DateTime.SpecifyKind(new DateTime(2036, 7, 2, 6, 28, 16), DateTimeKind.Utc);
-        private static readonly UInt32 TimeBaseSwitchUint = (uint)2650752000;
+        private static readonly UInt32 TimeBaseSwitchUint = 2650752000;
         private static readonly DateTime MinDateTime = DateTime.SpecifyKind(new DateTime(1984, 1, 1), DateTimeKind.Utc);
         private static readonly DateTime MaxDateTime = SecondsSinceTimeBaseToDateTime(NetworkTime.TimeBaseSwitchUint-1);
 

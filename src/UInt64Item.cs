@@ -62,7 +62,7 @@ namespace ZENBELIO.PROFINET.GSDML
 		{
             byte[] temp = DataItemHelpers.CopyBytesFromBE(data, ByteOffset, ByteLength, BitConverter.IsLittleEndian);
 
-			return (decimal)System.BitConverter.ToUInt64(temp, 0);
+			return System.BitConverter.ToUInt64(temp, 0);
 		}
 
 		#endregion Value

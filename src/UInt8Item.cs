@@ -61,7 +61,7 @@ namespace ZENBELIO.PROFINET.GSDML
 			byte[] temp = DataItemHelpers.CopyBytesFromBE(data, ByteOffset, ByteLength, BitConverter.IsLittleEndian);
 
 			
-			return (decimal)temp[0];
+			return temp[0];
 		}
 
 		#endregion Value
