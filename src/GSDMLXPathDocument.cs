@@ -21,7 +21,7 @@ namespace ZENBELIO.PROFINET.GSDML
 
 	public class GSDMLXPathDocument : IGEFGSDMLNamespace
 	{
-		private readonly string gsdmlNS = "gdsml";
+		private readonly string gsdmlNS = "gsdml";
 		protected XPathNavigator nav;
 		protected XPathDocument docNav;
 		protected XmlNamespaceManager manager;
