@@ -41,7 +41,7 @@ namespace ZENBELIO.PROFINET.GSDML
 			{
 				culture = value;
 				if (TopNode != null)
-					LoadLangauge(culture);
+					LoadLanguage(culture);
 			}
 		}
 
@@ -94,7 +94,7 @@ namespace ZENBELIO.PROFINET.GSDML
 			{
 				topNode = (ISO15745Profile)ser.Deserialize(reader);
 				LoadLists();
-				LoadLangauge(culture);
+				LoadLanguage(culture);
 			}
 			catch (Exception ex)
 			{
@@ -102,7 +102,7 @@ namespace ZENBELIO.PROFINET.GSDML
 			}
 		}
 
-		private bool LoadLangauge(string culture)
+		private bool LoadLanguage(string culture)
 		{
 			ApplicationProcessT applicationProcess = topNode.ProfileBody.ApplicationProcess;
 

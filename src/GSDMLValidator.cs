@@ -403,9 +403,8 @@ namespace ZENBELIO.PROFINET.GSDML
                 // compared with its predecessor.
                 list.Sort();
 
-                // temp holds the previous value. It starts at 0, so the first nonzero value must
-                // be 1.
-                int temp = 0;
+                // previous starts at 0, so the first nonzero value must be 1.
+                int previous = 0;
                 foreach (Int32 i in list)
                 {   // only checks from second item, because first item should have TransferSequence="1".
                     // (since ParameterRecordDataItem/attribute::TransferSequence is "use=optional", this
@@ -413,17 +412,18 @@ namespace ZENBELIO.PROFINET.GSDML
                     if (i != 0)
                     {
                         // Every nonzero value must be exactly one above the previous value. For
-                        // example, 1,2,4 fails at 4 (temp is 2) as NotContinuous; 2,3 fails at 2
-                        // (temp is 0) as NotOneBased; 1,1,2 fails at the second 1 (temp is 1) as
-                        // Duplicates. Zeros are skipped but still become temp, so 0,0,1,2 passes.
-                        if ((i -1)!= temp)
+                        // example, 1,2,4 fails at 4 (previous is 2) as NotContinuous; 2,3 fails at
+                        // 2 (previous is 0) as NotOneBased; 1,1,2 fails at the second 1 (previous
+                        // is 1) as Duplicates. Zeros are skipped but still become previous, so
+                        // 0,0,1,2 passes.
+                        if ((i -1)!= previous)
                         {
                             InvalidTransferSequenceException.ErrorType type;
-                            if (temp == 0)
+                            if (previous == 0)
                             {
                                 type = InvalidTransferSequenceException.ErrorType.NotOneBased;
                             }
-                            else if (temp == i)
+                            else if (previous == i)
                             {
                                 type = InvalidTransferSequenceException.ErrorType.Duplicates;
                             }
@@ -438,7 +438,7 @@ namespace ZENBELIO.PROFINET.GSDML
                             break;
                         }
                     }
-                    temp = i;
+                    previous = i;
                 }
             }
         }
@@ -599,10 +599,10 @@ namespace ZENBELIO.PROFINET.GSDML
             XPathNodeIterator nodeIterator = Navigator.Select(xpath);
             if (nodeIterator.Count > 0)
             {
-                // init is parsed only to shape the error message. A continuous range reports its
-                // bounds through OutOfRangeException, and any other set reports the allowed-values
-                // text through InvalidSetException.
-                IntegerValueList init = new IntegerValueList(allowedValues);
+                // allowedValueList is parsed only to shape the error message. A continuous range
+                // reports its bounds through OutOfRangeException, and any other set reports the
+                // allowed-values text through InvalidSetException.
+                IntegerValueList allowedValueList = new IntegerValueList(allowedValues);
 
                 // One Int32Item is reused for all nodes. Its allowed-value restriction is what
                 // makes an assignment outside the set fail, and the catch below relies on that
@@ -639,9 +639,9 @@ namespace ZENBELIO.PROFINET.GSDML
                     {
                         GSDMLXPathValidationException exception = null;
 
-                        if (init.IsContinuousRange)
+                        if (allowedValueList.IsContinuousRange)
                         {
-                            exception = new OutOfRangeException(node, init.Minimum, init.Maximum, node.Value);
+                            exception = new OutOfRangeException(node, allowedValueList.Minimum, allowedValueList.Maximum, node.Value);
                         }
                         else
                         {
@@ -672,17 +672,17 @@ namespace ZENBELIO.PROFINET.GSDML
         /// </summary>
         private void CheckForDuplicates(XPathNavigator parentNode, XPathExpression exp)
         {
-            Dictionary<String, XPathNavigator> temp = new Dictionary<string, XPathNavigator>();
+            Dictionary<String, XPathNavigator> firstNodeByValue = new Dictionary<string, XPathNavigator>();
             XPathNodeIterator result = parentNode.Select(exp);
             foreach (XPathNavigator navigator in result)
             {
-                if (temp.ContainsKey(navigator.Value))
+                if (firstNodeByValue.ContainsKey(navigator.Value))
                 {
-                    OnValidationError(new DuplicateValuesException(parentNode, temp[navigator.Value], navigator));
+                    OnValidationError(new DuplicateValuesException(parentNode, firstNodeByValue[navigator.Value], navigator));
                 }
                 else
                 {
-                    temp[navigator.Value] = navigator;
+                    firstNodeByValue[navigator.Value] = navigator;
                 }
             }
         }

@@ -103,8 +103,8 @@ namespace ZENBELIO.PROFINET.GSDML
          DataItemHelpers.CopyBytesToBE(data, this.ByteOffset, value, BitConverter.IsLittleEndian);
 
          // encode the Days
-         byte[] valueBranch = BitConverter.GetBytes(days);
-         DataItemHelpers.CopyBytesToBE(data, this.ByteOffset + 4, valueBranch, BitConverter.IsLittleEndian);
+         byte[] daysValue = BitConverter.GetBytes(days);
+         DataItemHelpers.CopyBytesToBE(data, this.ByteOffset + 4, daysValue, BitConverter.IsLittleEndian);
       }
 
       /// <summary>
