@@ -990,7 +990,6 @@ namespace ZENBELIO.PROFINET.GSDML
             {
                 XPathExpression xpath = XPathExpression.Compile("child::" + gsdmlNS.GSDMLNS + "Const", gsdmlNS.Manager);
                 List<DataSection> list = new List<DataSection>();
-                this.rdoNode.Select(xpath);
                 foreach (XPathNavigator constNode in this.rdoNode.Select(xpath))
                 {
                     // ByteOffset is parsed with UInt32.Parse, so a missing or malformed attribute
@@ -1020,7 +1019,6 @@ namespace ZENBELIO.PROFINET.GSDML
             {
                 XPathExpression xpath = XPathExpression.Compile("child::" + gsdmlNS.GSDMLNS + "Ref", gsdmlNS.Manager);
                 List<DataSection> list = new List<DataSection>();
-                this.rdoNode.Select(xpath);
 
                 foreach (XPathNavigator refNode in this.rdoNode.Select(xpath))
                 {
@@ -1313,8 +1311,6 @@ namespace ZENBELIO.PROFINET.GSDML
                     // type.
                     OnValidationError(new InvalidDefaultValueException(refNode, valueString, ex));
                 }
-
-                string value = dataItem.ValueAsString;
 
                 return returnValue;
             }

@@ -196,7 +196,7 @@ namespace ZENBELIO.PROFINET.GSDML
 		{
             decimal result;
 
-			return (decimal.TryParse(value, out result) ? IsValidValue(result) : false);
+			return decimal.TryParse(value, out result) && IsValidValue(result);
 		}
 
 		private bool IsValidValue(decimal value)
