@@ -99,10 +99,10 @@ namespace ZENBELIO.PROFINET.GSDML
             int year, day, hour, minute, seconds, milliseconds;
             byte[] millisecBytes = DataItemHelpers.CopyBytesFromBE(data, ByteOffset, 2, BitConverter.IsLittleEndian);
             
-            ushort milliseconds2 = BitConverter.ToUInt16(millisecBytes, 0);
+            ushort millisecondsInMinute = BitConverter.ToUInt16(millisecBytes, 0);
 
-            seconds = milliseconds2 / 1000;
-            milliseconds = milliseconds2 % 1000;
+            seconds = millisecondsInMinute / 1000;
+            milliseconds = millisecondsInMinute % 1000;
 
             minute = data[ByteOffset + 2];
             hour = data[ByteOffset + 3];

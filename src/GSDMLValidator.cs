@@ -285,20 +285,20 @@ namespace ZENBELIO.PROFINET.GSDML
                 if (iterator.Count > 0)
                 {
                     // recover slot assignments from device and validate
-                    SlotListValidation tree = new SlotListValidation(node);
+                    SlotListValidation slotMap = new SlotListValidation(node);
                     // Subscribing is what brings the helper's errors into validationErrors;
                     // without a subscriber the helper drops them silently.
-                    tree.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
+                    slotMap.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
                     // The access point's own slot attributes are entered first, so its fixed and
                     // used slots are occupied before any referenced module claims them. They are
                     // checked only when the access point references at least one module.
-                    tree.ValidateNode(node);
+                    slotMap.ValidateNode(node);
                     foreach (XPathNavigator item in iterator)
                     {
                         // One map is shared by all refs of this access point. If two refs name
                         // slot 3 in FixedInSlots or UsedInSlots, one SlotAlreadyFilledException
                         // names both of them.
-                        tree.ValidateNode(item);
+                        slotMap.ValidateNode(item);
                     }
                 }
             }
@@ -326,13 +326,13 @@ namespace ZENBELIO.PROFINET.GSDML
                 if (iterator.Count > 0)
                 {
                     // recover subslot assignments from device/module and validate
-                    SubslotListValidation tree = new SubslotListValidation(node);
-                    tree.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
+                    SubslotListValidation subslotMap = new SubslotListValidation(node);
+                    subslotMap.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
                     foreach (XPathNavigator item in iterator)
                     {
                         // Repeated FixedInSubslots or UsedInSubslots numbers among refs of the
                         // same parent are reported as SubslotAlreadyFilledException.
-                        tree.ValidateNode(item);
+                        subslotMap.ValidateNode(item);
                     }
                 }
             }
@@ -360,9 +360,9 @@ namespace ZENBELIO.PROFINET.GSDML
                 {
                     // A new helper is made for each item because it holds that item's Length, and
                     // overlaps are looked for only among that item's own Const and Ref children.
-                    RecordDataItemValidation tree = new RecordDataItemValidation(item, this);
-                    tree.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
-                    tree.Validate();
+                    RecordDataItemValidation recordValidation = new RecordDataItemValidation(item, this);
+                    recordValidation.ValidationEvent += new ValidationEventDelegate(GSDMLValidationEventHandler);
+                    recordValidation.Validate();
                 }
             }
         }
@@ -1178,22 +1178,22 @@ namespace ZENBELIO.PROFINET.GSDML
                         {
                             // The clone is moved onto the attribute so that the error points at
                             // BitOffset itself, while refNode stays on the Ref element.
-                            XPathNavigator copy1 = refNode.Clone();
-                            copy1.MoveToAttribute("BitOffset", "");
+                            XPathNavigator bitOffsetNode = refNode.Clone();
+                            bitOffsetNode.MoveToAttribute("BitOffset", "");
                             returnValue = false;
                             // For example, BitOffset 9 is reported with the bounds 0..7, and
                             // returnValue turns false, so the Ref is left out of the later checks.
-                            OnValidationError(new OutOfRangeException(copy1, MinimumBitOffset, MaximumBitOffset, bitOffset));
+                            OnValidationError(new OutOfRangeException(bitOffsetNode, MinimumBitOffset, MaximumBitOffset, bitOffset));
                         }
 
                         // For example, a BitArea with BitLength 16 fails here and is likewise left
                         // out.
                         if (bitLength < MinimumBitLength || bitLength > MaximumBitLength)
                         {
-                            XPathNavigator copy2 = refNode.Clone();
-                            copy2.MoveToAttribute("BitLength", "");
+                            XPathNavigator bitLengthNode = refNode.Clone();
+                            bitLengthNode.MoveToAttribute("BitLength", "");
                             returnValue = false;
-                            OnValidationError(new OutOfRangeException(copy2, MinimumBitLength, MaximumBitLength, bitLength));
+                            OnValidationError(new OutOfRangeException(bitLengthNode, MinimumBitLength, MaximumBitLength, bitLength));
                         }
                         break;
                     // for other data types, "length" attribute should not be specified.
@@ -1203,9 +1203,9 @@ namespace ZENBELIO.PROFINET.GSDML
                         // its size.
                         if (attrByteLength != string.Empty)
                         {
-                            XPathNavigator copy = refNode.Clone();
-                            copy.MoveToAttribute("Length", "");
-                            OnValidationError(new OptionalAttributeNotUseException(copy));
+                            XPathNavigator lengthNode = refNode.Clone();
+                            lengthNode.MoveToAttribute("Length", "");
+                            OnValidationError(new OptionalAttributeNotUseException(lengthNode));
                         }
                         break;
                 }

@@ -130,8 +130,8 @@ namespace ZENBELIO.PROFINET.GSDML
             DataItemHelpers.CopyBytesToBE(data,ByteOffset,bytes,BitConverter.IsLittleEndian);
 
             //Encode fractional seconds
-            byte[] bytes2 = BitConverter.GetBytes(Value.EncodedFractionalSeconds);
-            DataItemHelpers.CopyBytesToBE(data, ByteOffset + 4, bytes2, BitConverter.IsLittleEndian);
+            byte[] fractionalSecondsBytes = BitConverter.GetBytes(Value.EncodedFractionalSeconds);
+            DataItemHelpers.CopyBytesToBE(data, ByteOffset + 4, fractionalSecondsBytes, BitConverter.IsLittleEndian);
         }
 
         /// <summary>
@@ -153,9 +153,9 @@ namespace ZENBELIO.PROFINET.GSDML
 
             uint seconds = BitConverter.ToUInt32(bytes, 0);
 
-            byte[] bytes2 = DataItemHelpers.CopyBytesFromBE(data, ByteOffset + 4, 4, BitConverter.IsLittleEndian);
+            byte[] fractionalSecondsBytes = DataItemHelpers.CopyBytesFromBE(data, ByteOffset + 4, 4, BitConverter.IsLittleEndian);
             
-            uint fractionalSeconds = BitConverter.ToUInt32(bytes2, 0);
+            uint fractionalSeconds = BitConverter.ToUInt32(fractionalSecondsBytes, 0);
 
             return new NetworkTime(seconds, fractionalSeconds);
         }
