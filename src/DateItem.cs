@@ -110,15 +110,15 @@ namespace ZENBELIO.PROFINET.GSDML
 
             int month = data[ByteOffset + 5];
 
-            byte tempYear = data[ByteOffset + 6];
+            byte encodedYear = data[ByteOffset + 6];
 
-            if (51 <= tempYear && tempYear <= 99)
+            if (51 <= encodedYear && encodedYear <= 99)
             {
-                year = tempYear + 1900;
+                year = encodedYear + 1900;
             }
-            else if (0 <= tempYear && tempYear <= 50)
+            else if (0 <= encodedYear && encodedYear <= 50)
             {
-                year = tempYear + 2000;
+                year = encodedYear + 2000;
             }
             else //Year is out of boundaries
             {

@@ -343,14 +343,14 @@ public class GSDMLHelpers
 			throw new GSDMLHelpers.InvalidGSDMLFilenameException(filename, "filename");
 		}
 
-		string ddt = "yyyyMMdd";
+		string format = "yyyyMMdd";
 		if (time.Length == 6)
 		{
-			ddt += "HHmmss";
+			format += "HHmmss";
 		}
 		try
 		{
-			return DateTime.ParseExact(date + time, ddt, CultureInfo.InvariantCulture);
+			return DateTime.ParseExact(date + time, format, CultureInfo.InvariantCulture);
 		}
 		catch (Exception e)
 		{
